@@ -1,0 +1,23 @@
+using System.Composition;
+using Microsoft.DotNet.DesignTools.Protocol.DataPipe;
+using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+using Torlerel.Designer.Protocol.Image;
+
+namespace Torlerel.Designer.Protocol.SvgImage;
+
+[Shared]
+[ExportEndpoint]
+public class SelectLocalWithResxEndpoint : Endpoint<SelectLocalWithResxRequest, SelectLocalWithResxResponse>
+{
+    /// <summary>
+    /// Must stay identical in designer and design host; its request and response types come from
+    /// the Image namespace.
+    /// </summary>
+    public override string Name => "SelectLocalWithResx";
+
+    protected override SelectLocalWithResxRequest CreateRequest(IDataPipeReader reader)
+        => new SelectLocalWithResxRequest(reader);
+
+    protected override SelectLocalWithResxResponse CreateResponse(IDataPipeReader reader)
+        => new SelectLocalWithResxResponse(reader);
+}
