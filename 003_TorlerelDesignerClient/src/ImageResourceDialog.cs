@@ -460,7 +460,7 @@ namespace Torlerel.Designer.Client
                     {
                         foreach (var kvp in allEntries)
                         {
-                            writer.AddResource(kvp.Key, kvp.Value);
+                            writer.AddResource(kvp.Value as ResXDataNode ?? new ResXDataNode(kvp.Key, kvp.Value));
                         }
                     }
                 }
@@ -784,7 +784,7 @@ namespace Torlerel.Designer.Client
                     {
                         foreach (var kvp in allEntries)
                         {
-                            writer.AddResource(kvp.Key, kvp.Value);
+                            writer.AddResource(kvp.Value as ResXDataNode ?? new ResXDataNode(kvp.Key, kvp.Value));
                         }
                     }
                 }
@@ -1067,7 +1067,7 @@ namespace Torlerel.Designer.Client
             lblCurrentResource.Size = new Size(366, 20);
             lblCurrentResource.TabIndex = 1;
             lblCurrentResource.Text = "当前资源: (none)";
-            lblCurrentResource.TextAlign = ContentAlignment.MiddleLeft;
+            lblCurrentResource.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 
             // === RadioButtons ===
             rbLocal.Checked = true;

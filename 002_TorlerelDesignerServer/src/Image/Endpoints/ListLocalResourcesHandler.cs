@@ -22,7 +22,7 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                     {
                         ResourceName = entry.Key,
                         DisplayName = entry.Key,
-                        Scope = ResourceScope.FormLevel
+                        Scope = ResourceScope.Local
                     });
             }
             return response;

@@ -32,7 +32,7 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                     {
                         ResourceName = entry.Key,
                         DisplayName = entry.Key,
-                        Scope = ResourceScope.FormLevel
+                        Scope = ResourceScope.Local
                     });
                     names.Add(entry.Key);
                 }
@@ -61,7 +61,7 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                                     {
                                         ResourceName = key,
                                         DisplayName = key,
-                                        Scope = ResourceScope.FormLevel
+                                        Scope = ResourceScope.Local
                                     });
                                     names.Add(key);
                                 }

@@ -118,13 +118,13 @@ namespace Torlerel.Designer.Server.Image.Endpoints
         /// </summary>
         private static bool IsInSystemDirectory(string filePath)
         {
-            // Normalising to the primary separator lets one keyword list match paths written with
-            // either slash.
-            var normalized = filePath.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
+            // Normalising to backslashes lets one keyword list match paths written with either
+            // slash.
+            var normalized = filePath.Replace('/', '\\');
             var systemKeywords = new[] { "\\bin\\", "\\obj\\", "\\.vs\\", "\\.git\\", "\\node_modules\\", "\\packages\\" };
             foreach (var keyword in systemKeywords)
             {
-                if (normalized.Contains(keyword, StringComparison.OrdinalIgnoreCase))
+                if (normalized.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     return true;
                 }

@@ -345,7 +345,7 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
             {
                 // Only the last segment of the class name is used. For example,
                 // "MyApp.Forms.MainForm" gives basePath\MainForm.resx.
-                string shortName = className.Split('.')[^1];
+                string shortName = className.Substring(className.LastIndexOf('.') + 1);
                 return Path.Combine(basePath, shortName + ".resx");
             }
 

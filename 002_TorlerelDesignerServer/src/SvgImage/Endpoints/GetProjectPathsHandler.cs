@@ -77,7 +77,7 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
             if (string.IsNullOrEmpty(basePath) || string.IsNullOrEmpty(className)) return null;
 
             string[] parts = className.Split('.');
-            return parts.Length > 0 ? Path.Combine(basePath, parts[^1] + ".resx") : null;
+            return parts.Length > 0 ? Path.Combine(basePath, parts[parts.Length - 1] + ".resx") : null;
         }
 
         private static string FindResourcesResx(string basePath)

@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+using Torlerel.Designer.Protocol;
 using Torlerel.Designer.Protocol.SvgImage;
 using Torlerel.TypeConverters;
 
@@ -114,7 +115,7 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
 
         private static bool IsInSystemDirectory(string filePath)
         {
-            string normalized = filePath.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
+            string normalized = filePath.Replace('/', '\\');
 
             // The separators are backslashes, so matching depends on the normalization above
             // producing backslashes.
@@ -122,7 +123,7 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
 
             foreach (string dir in skipDirs)
             {
-                if (normalized.Contains(dir, StringComparison.OrdinalIgnoreCase)) return true;
+                if (normalized.IndexOf(dir, StringComparison.OrdinalIgnoreCase) >= 0) return true;
             }
 
             return false;
