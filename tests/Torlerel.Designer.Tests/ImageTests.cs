@@ -30,6 +30,32 @@ namespace Torlerel.Designer.Tests
         }
 
         [Fact]
+        public void ProjectResourceDelete_RewritesTheResx_AndRegeneratesItsDesignerCode()
+        {
+            using (var project = new TestProject())
+            {
+                var resx = project.WriteResx("Properties/Resources.resx", ("Logo", TestProject.EncodedRedPng()), ("Photo", TestProject.EncodedRedPng()));
+                var vmClient = ImageEditorVMClient.Create(project.Session.Services);
+
+                using (var dialog = new ImageResourceDialog(null, "Logo", true, null, "Properties.Resources", TestProject.EncodedRedPng(), vmClient))
+                {
+                    dialog.Show();
+                    ((System.Windows.Forms.Button)dialog.Controls.Find("btnDelete", true).Single()).PerformClick();
+                }
+
+                using (var reader = new System.Resources.ResXResourceReader(resx))
+                {
+                    var entries = reader.Cast<System.Collections.DictionaryEntry>().ToList();
+                    Assert.Equal(new object[] { "Photo" }, entries.Select(e => e.Key));
+                    Assert.Equal(TestProject.EncodedRedPng(), entries[0].Value);
+                }
+                var designerCode = File.ReadAllText(Path.Combine(project.Root, "Properties", "Resources.Designer.cs"));
+                Assert.Contains("internal static string Photo", designerCode);
+                Assert.DoesNotContain("Logo", designerCode);
+            }
+        }
+
+        [Fact]
         public void ProjectPaths_FindTheFormResx_ResourcesUpTheTree_AndTheRootNamespace()
         {
             using (var project = new TestProject(Path.Combine("src", "app")))
