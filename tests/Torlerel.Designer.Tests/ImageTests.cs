@@ -56,7 +56,7 @@ namespace Torlerel.Designer.Tests
         }
 
         [Fact]
-        public void ProjectPaths_FindTheFormResx_ResourcesUpTheTree_AndTheRootNamespace()
+        public void ProjectPaths_FindTheFormResx_TheNearestResources_AndTheRootNamespace()
         {
             using (var project = new TestProject(Path.Combine("src", "app")))
             {
@@ -68,6 +68,9 @@ namespace Torlerel.Designer.Tests
                 Assert.Equal(project.FormResx, paths.FormResx);
                 Assert.Equal(resources, paths.ResourcesResx);
                 Assert.Equal("SampleApp", paths.RootNamespace);
+
+                var own = project.WriteResx(Path.Combine("src", "app", "Properties", "Resources.resx"), ("Logo", TestProject.EncodedRedPng()));
+                Assert.Equal(own, ImageEditorVMClient.Create(project.Session.Services).RefreshProjectPaths().ResourcesResx);
             }
         }
 
