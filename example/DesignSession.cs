@@ -29,10 +29,8 @@ namespace TorlerelDesigner.Example
         {
             Surface = new DesignSurface();
             Surface.BeginLoad(typeof(Form));
-            Host = (IDesignerHost)Surface.GetService(typeof(IDesignerHost));
-
             var sessionId = new SessionId(Guid.NewGuid());
-            DesignerSessionRegistry.Register(sessionId, Host, FormClassName);
+            Host = DesignerSessionRegistry.Register(sessionId, (IDesignerHost)Surface.GetService(typeof(IDesignerHost)), FormClassName);
             var services = (IServiceContainer)Surface.GetService(typeof(IServiceContainer));
             services.AddService(typeof(DesignerSession), new DesignerSession(sessionId));
             services.AddService(typeof(IDesignToolsClient), new InProcessDesignToolsClient(
@@ -42,6 +40,9 @@ namespace TorlerelDesigner.Example
 
         public DesignSurface Surface { get; }
 
+        /// <summary>
+        /// The surface's host, naming the designed class as Visual Studio's host does.
+        /// </summary>
         public IDesignerHost Host { get; }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom;
+using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.IO;
 using System.Reflection;
@@ -75,7 +76,8 @@ namespace Torlerel.Designer.Server
             {
                 // A missing class name defaults to the relative name "Properties.Resources" before
                 // it is resolved to a full name.
-                string classNameForAuto = ResolveFullResourceClassName(resourceClassName ?? "Properties.Resources");
+                string classNameForAuto = ResolveFullResourceClassName(resourceClassName ?? "Properties.Resources",
+                    (manager.GetService(typeof(IDesignerHost)) as IDesignerHost)?.RootComponentClassName);
                 return SerializeProjectResource(imageType, resourceName, classNameForAuto);
             }
 
@@ -86,8 +88,13 @@ namespace Torlerel.Designer.Server
         }
 
         // 通过正向反射扫描所有程序集 枚举类型 按后缀匹配资源类 直接读取 ResourceManager.BaseName 获取完整类名
-        private static string ResolveFullResourceClassName(string resourceClassName)
+        // The project and the libraries it references can each hold a matching class; the one sharing
+        // the most leading namespace parts with the designed class wins, the first found on a tie.
+        private static string ResolveFullResourceClassName(string resourceClassName, string rootComponentClassName)
         {
+            string bestBaseName = null;
+            int bestShared = -1;
+            var rootParts = (rootComponentClassName ?? "").Split('.');
             try
             {
                 var assemblies = AppDomain.CurrentDomain.GetAssemblies();
@@ -113,7 +120,15 @@ namespace Torlerel.Designer.Server
                             if (!string.IsNullOrEmpty(baseName))
                             {
                                 Log($"ResolveFullResourceClassName: 程序集={asm.GetName().Name}, 类型={t.FullName}, BaseName={baseName}");
-                                return baseName!;
+                                var parts = baseName!.Split('.');
+                                int shared = 0;
+                                while (shared < parts.Length && shared < rootParts.Length && parts[shared] == rootParts[shared])
+                                    shared++;
+                                if (shared > bestShared)
+                                {
+                                    bestBaseName = baseName;
+                                    bestShared = shared;
+                                }
                             }
                         }
                         catch (Exception inner)
@@ -127,6 +142,8 @@ namespace Torlerel.Designer.Server
             {
                 Log("ResolveFullResourceClassName 整体异常: " + ex.GetType().FullName + ": " + ex.Message);
             }
+            if (bestBaseName != null)
+                return bestBaseName;
             Log("ResolveFullResourceClassName: 未找到完整资源类名，回退相对名 " + resourceClassName);
             // When no match is found, the relative name is returned unchanged and the generated
             // code relies on the form's usings to resolve it.

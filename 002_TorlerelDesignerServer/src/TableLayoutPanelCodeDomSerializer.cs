@@ -62,9 +62,9 @@ namespace Torlerel.Designer.Server
                 }
             }
 
-            // Splitter texts are written only when the grid is larger than 2 by 2 in at least one
-            // direction. The minimum-size texts below are always written.
-            if (tlp.ColumnCount > 2 || tlp.RowCount > 2)
+            // Splitter texts are written only when the grid has a splitter, that is more than one
+            // column or row. The minimum-size texts below are always written.
+            if (tlp.ColumnCount > 1 || tlp.RowCount > 1)
             {
                 result.Add(new CodeAssignStatement(
                     new CodePropertyReferenceExpression(panelRef, nameof(Torlerel.Controls.TableLayoutPanel.ColumnSplitterDistancesText)),

@@ -835,10 +835,9 @@ namespace Torlerel.Designer.Client
         }
 
         /// <summary>
-        /// Turns a file name into a resource key. Every character after the first that is not a
-        /// letter or digit becomes '_'. If the first character is not a letter or '_', "_" is
-        /// prepended, e.g. "my icon" becomes "my_icon" and "2x-logo" becomes "_2x_logo". Empty
-        /// input gives "_".
+        /// Turns a file name into a resource key. Every character that is not a letter or digit
+        /// becomes '_'. If the first character is then not a letter or '_', "_" is prepended, e.g.
+        /// "my icon" becomes "my_icon" and "2x-logo" becomes "_2x_logo". Empty input gives "_".
         /// </summary>
         private static string NormalizeResourceName(string name)
         {
@@ -848,8 +847,8 @@ namespace Torlerel.Designer.Client
             {
                 if (i == 0)
                 {
-                    if (!char.IsLetter(chars[i]) && chars[i] != '_')
-                        continue;
+                    if (!char.IsLetterOrDigit(chars[i]))
+                        chars[i] = '_';
                 }
                 else
                 {

@@ -221,12 +221,13 @@ namespace Torlerel.Designer.Client
             LogClient($"OnProjectResxSelected: index={cmbProjectResx.SelectedIndex}, path={_selectedProjectResxPath}");
 
             // In Local scope the project list is hidden, so there is no need to reload it or clear
-            // the preview.
+            // the preview. The preview is cleared before the reload, which previews the current
+            // resource again when the new resx holds it too.
             if (_currentScope == Torlerel.Designer.Protocol.ResourceScope.Project)
             {
-                RefreshResourceList();
                 previewPictureBox.Image?.Dispose();
                 previewPictureBox.Image = null;
+                RefreshResourceList();
             }
         }
 
@@ -364,7 +365,10 @@ namespace Torlerel.Designer.Client
                             addedCount++;
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    LogClient($"BtnImport_Click ERROR: {fp}: {ex.GetType().FullName}: {ex.Message}");
+                }
             }
 
             if (addedCount > 0)
@@ -401,7 +405,7 @@ namespace Torlerel.Designer.Client
         {
             if (string.IsNullOrEmpty(rawName)) return "_empty";
             var sb = new System.Text.StringBuilder(rawName.Length + 1);
-            char first = rawName[0];
+            char first = char.IsLetterOrDigit(rawName[0]) ? rawName[0] : '_';
             if (char.IsLetter(first) || first == '_')
                 sb.Append(first);
             else

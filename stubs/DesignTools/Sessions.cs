@@ -18,11 +18,12 @@ namespace Microsoft.DotNet.DesignTools.Protocol.Endpoints
         private static readonly Dictionary<SessionId, IDesignerHost> Hosts = new Dictionary<SessionId, IDesignerHost>();
 
         /// <param name="rootComponentClassName">The designed class, e.g. "SampleApp.Form1".</param>
-        public static void Register(SessionId sessionId, IDesignerHost host, string rootComponentClassName)
+        /// <returns>The host as the designer's services give it, with that class name.</returns>
+        public static IDesignerHost Register(SessionId sessionId, IDesignerHost host, string rootComponentClassName)
         {
             lock (Hosts)
             {
-                Hosts[sessionId] = new NamedDesignerHost(host, rootComponentClassName);
+                return Hosts[sessionId] = new NamedDesignerHost(host, rootComponentClassName);
             }
         }
 
@@ -102,6 +103,6 @@ namespace Microsoft.DotNet.DesignTools.Protocol.Endpoints
         public void AddService(Type serviceType, ServiceCreatorCallback callback, bool promote) => _host.AddService(serviceType, callback, promote);
         public void RemoveService(Type serviceType) => _host.RemoveService(serviceType);
         public void RemoveService(Type serviceType, bool promote) => _host.RemoveService(serviceType, promote);
-        public object GetService(Type serviceType) => _host.GetService(serviceType);
+        public object GetService(Type serviceType) => serviceType == typeof(IDesignerHost) ? this : _host.GetService(serviceType);
     }
 }

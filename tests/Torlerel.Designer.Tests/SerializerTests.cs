@@ -18,6 +18,18 @@ namespace SampleApp.SampleResources
     }
 }
 
+namespace Library.SampleResources
+{
+    /// <summary>
+    /// A referenced library's resources class of the same relative name, found before the
+    /// project's.
+    /// </summary>
+    internal class Images
+    {
+        internal static ResourceManager ResourceManager { get; } = new ResourceManager("Library.SampleResources.Images", typeof(Images).Assembly);
+    }
+}
+
 namespace Torlerel.Designer.Tests
 {
     public class SerializerTests
@@ -69,6 +81,34 @@ namespace Torlerel.Designer.Tests
                     Assert.Equal(
                         "Torlerel.Drawing.SvgImage.FromProjectResource(\"NotLoaded.Resources.Badge\", NotLoaded.Resources.Badge)",
                         Code(serializer.Serialize(manager, Drawing.SvgImage.FromProjectResource("NotLoaded.Resources.Badge", null))));
+                    Assert.Equal(
+                        "Torlerel.Drawing.SvgImage.FromProjectResource(\"SampleApp.SampleResources.Images.Badge\", SampleApp.SampleResources.Images.Badge)",
+                        Code(serializer.Serialize(manager, Drawing.SvgImage.FromProjectResource("SampleResources.Images.Badge", null))));
+                });
+            }
+        }
+
+        [Fact]
+        public void TableLayoutPanel_WritesEachChildsCell_AndTheSplittersOfATwoByTwoGrid()
+        {
+            using (var project = new TestProject())
+            {
+                var panel = project.Session.Create<TableLayoutPanel>("panel");
+                panel.ColumnCount = 2;
+                panel.RowCount = 2;
+                panel.ColumnSplitterDistancesText = "120";
+                panel.RowSplitterDistancesText = "80";
+                panel.GetPanel(1, 0).Controls.Add(project.Session.Create<PictureBox>("child"));
+
+                WithSerializer(project, typeof(TableLayoutPanel), (manager, serializer) =>
+                {
+                    var code = new StringWriter();
+                    foreach (CodeStatement statement in (CodeStatementCollection)serializer.Serialize(manager, panel))
+                        new CSharpCodeProvider().GenerateCodeFromStatement(statement, code, null);
+
+                    Assert.Contains(".Controls.Add(this.child, 1, 0);", code.ToString());
+                    Assert.Contains(".ColumnSplitterDistancesText = \"120\";", code.ToString());
+                    Assert.Contains(".RowSplitterDistancesText = \"80\";", code.ToString());
                 });
             }
         }

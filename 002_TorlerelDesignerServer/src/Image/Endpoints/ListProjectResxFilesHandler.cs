@@ -53,8 +53,8 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                 var resxFiles = Directory.GetFiles(projectBasePath, "*.resx", SearchOption.AllDirectories);
                 foreach (var file in resxFiles)
                 {
-                    // 过滤掉 bin/obj/.vs 等系统目录下的文件
-                    if (IsInSystemDirectory(file))
+                    // 过滤掉项目内 bin/obj/.vs 等系统目录下的文件，只看项目文件夹以下的部分
+                    if (IsInSystemDirectory(file.Substring(projectBasePath.Length)))
                     {
                         continue;
                     }
@@ -119,8 +119,8 @@ namespace Torlerel.Designer.Server.Image.Endpoints
         private static bool IsInSystemDirectory(string filePath)
         {
             // Normalising to backslashes lets one keyword list match paths written with either
-            // slash.
-            var normalized = filePath.Replace('/', '\\');
+            // slash; a leading separator lets a folder directly under the project folder match too.
+            var normalized = "\\" + filePath.Replace('/', '\\');
             var systemKeywords = new[] { "\\bin\\", "\\obj\\", "\\.vs\\", "\\.git\\", "\\node_modules\\", "\\packages\\" };
             foreach (var keyword in systemKeywords)
             {

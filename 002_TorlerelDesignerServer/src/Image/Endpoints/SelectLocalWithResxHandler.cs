@@ -33,6 +33,7 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                 {
                     var reader = new ResXResourceReader(request.FormResxPath);
                     reader.UseResXDataNodes = false;
+                    reader.BasePath = Path.GetDirectoryName(request.FormResxPath);
                     using (reader)
                     {
                         foreach (DictionaryEntry entry in reader)

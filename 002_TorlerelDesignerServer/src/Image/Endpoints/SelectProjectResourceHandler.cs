@@ -19,15 +19,13 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                 return response;
 
             var dir = Path.GetDirectoryName(request.ResxPath);
-            var oldDir = Directory.GetCurrentDirectory();
-            // The current directory is switched to the resx folder, presumably so relative file
-            // references inside it resolve; finally always restores it. This is process-wide
-            // state.
-            Directory.SetCurrentDirectory(dir);
             try
             {
                 var reader = new ResXResourceReader(request.ResxPath);
                 reader.UseResXDataNodes = false;
+                // Relative file references inside the resx resolve against its folder, without
+                // touching the process-wide current directory.
+                reader.BasePath = dir;
                 using (reader)
                 {
                     foreach (DictionaryEntry entry in reader)
@@ -51,10 +49,6 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                 }
             }
             catch { }
-            finally
-            {
-                Directory.SetCurrentDirectory(oldDir);
-            }
             return response;
         }
     }

@@ -41,6 +41,7 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
                 {
                     ResXResourceReader reader = new ResXResourceReader(request.FormResxPath);
                     reader.UseResXDataNodes = true;
+                    reader.BasePath = Path.GetDirectoryName(request.FormResxPath);
 
                     using (reader)
                     {
@@ -85,7 +86,10 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
             string fullName = (comma >= 0 ? typeName.Substring(0, comma) : typeName).Trim();
             if (!string.Equals(fullName, "System.String", System.StringComparison.Ordinal)) return null;
 
-            return node.GetValue((ITypeResolutionService?)null) as string;
+            // An entry whose value cannot be read, such as a file reference to a missing file, is
+            // left out rather than ending the whole listing.
+            try { return node.GetValue((ITypeResolutionService?)null) as string; }
+            catch { return null; }
         }
     }
 }

@@ -54,8 +54,8 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
 
                 foreach (string path in resxFiles)
                 {
-                    // 跳过系统目录（bin/obj 等）
-                    if (IsInSystemDirectory(path))
+                    // 跳过项目内的系统目录（bin/obj 等），只看项目文件夹以下的部分
+                    if (IsInSystemDirectory(path.Substring(basePath.Length)))
                     {
                         continue;
                     }
@@ -115,7 +115,8 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
 
         private static bool IsInSystemDirectory(string filePath)
         {
-            string normalized = filePath.Replace('/', '\\');
+            // A leading separator lets a folder directly under the project folder match too.
+            string normalized = "\\" + filePath.Replace('/', '\\');
 
             // The separators are backslashes, so matching depends on the normalization above
             // producing backslashes.

@@ -19,15 +19,14 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
 
             if (!System.IO.File.Exists(request.ResxPath)) return response;
 
-            // 切换工作目录到 resx 所在目录，以便正确解析其中的文件引用条目
-            string originalDir = Directory.GetCurrentDirectory();
+            // 以 resx 所在目录为基准解析其中的文件引用条目，不改动进程的工作目录
             string resxDir = Path.GetDirectoryName(request.ResxPath);
-            Directory.SetCurrentDirectory(resxDir);
 
             try
             {
                 ResXResourceReader reader = new ResXResourceReader(request.ResxPath);
                 reader.UseResXDataNodes = true;
+                reader.BasePath = resxDir;
 
                 using (reader)
                 {
@@ -58,10 +57,6 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
                 }
             }
             catch { }
-            finally
-            {
-                Directory.SetCurrentDirectory(originalDir);
-            }
 
             return response;
         }
@@ -77,7 +72,10 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
             string fullName = (comma >= 0 ? typeName.Substring(0, comma) : typeName).Trim();
             if (!string.Equals(fullName, "System.String", StringComparison.Ordinal)) return null;
 
-            return node.GetValue((ITypeResolutionService?)null) as string;
+            // An entry whose value cannot be read, such as a file reference to a missing file, is
+            // skipped rather than ending the whole search.
+            try { return node.GetValue((ITypeResolutionService?)null) as string; }
+            catch { return null; }
         }
     }
 }
