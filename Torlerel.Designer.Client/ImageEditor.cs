@@ -146,7 +146,7 @@ namespace Torlerel.Designer.Client
 
                     // Local items use the form's resx path from the refreshed project paths;
                     // project items use the path chosen in the dialog.
-                    return ExecuteSelection(vmClient, dlg.SelectedItem, dlg.ResourcesResxPath, pathsResult?.FormResx);
+                    return ExecuteSelection(vmClient, dlg.SelectedItem, dlg.SelectedProjectResxPath, pathsResult?.FormResx);
                 }
             }
             catch

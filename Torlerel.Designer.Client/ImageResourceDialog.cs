@@ -15,7 +15,7 @@ namespace Torlerel.Designer.Client
 {
     /// <summary>
     /// Modal picker for an image resource. Callers read SelectedItem, ClearRequested and
-    /// ResourcesResx after it closes with DialogResult.OK.
+    /// SelectedProjectResxPath after it closes with DialogResult.OK.
     /// </summary>
     public class ImageResourceDialog : System.Windows.Forms.Form
     {
@@ -58,7 +58,7 @@ namespace Torlerel.Designer.Client
         private System.Windows.Forms.StatusStrip statusStrip1;
 
         public ResourceItem SelectedItem { get; private set; }
-        public string ResourcesResxPath => _selectedProjectResxPath;
+        public string SelectedProjectResxPath => _selectedProjectResxPath;
         public bool ClearRequested { get; private set; }
 
         public ImageResourceDialog(System.ComponentModel.ITypeDescriptorContext context, string currentResourceName = null, bool currentHasImageSource = false, string currentLocalResourceName = null, string currentResourceClassName = null, string currentImageContent = null, Torlerel.Designer.Client.Image.ImageEditorVMClient vmClient = null)

@@ -165,7 +165,7 @@ namespace Torlerel.Designer.Client
 
                     // OK without a selected item counts as no change, not as a clear.
                     if (dlg.SelectedItem == null) return value;
-                    return ExecuteSelection(vmClient, dlg.SelectedItem, dlg.ResourcesResxPath, paths?.FormResx);
+                    return ExecuteSelection(vmClient, dlg.SelectedItem, dlg.SelectedProjectResxPath, paths?.FormResx);
                 }
             }
             catch

@@ -54,7 +54,7 @@ namespace Torlerel.Designer.Client
         /// This returns the resx that is selected in the combo box, not the project's default
         /// Resources.resx held in _resourcesResxPath.
         /// </summary>
-        public string ResourcesResxPath => _selectedProjectResxPath;
+        public string SelectedProjectResxPath => _selectedProjectResxPath;
 
         public bool ClearRequested { get; private set; } = false;
 
@@ -454,9 +454,9 @@ namespace Torlerel.Designer.Client
                 int keptCount = 0;
                 // FileShare.ReadWrite lets the file be read while another process, such as the
                 // IDE, still has it open for writing.
-                using (var outStream2 = new System.IO.FileStream(_selectedProjectResxPath, System.IO.FileMode.Open,
+                using (var resxStream = new System.IO.FileStream(_selectedProjectResxPath, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
-                using (var reader = new ResXResourceReader(outStream2) { UseResXDataNodes = true })
+                using (var reader = new ResXResourceReader(resxStream) { UseResXDataNodes = true })
                 using (var writer = new ResXResourceWriter(tempPath))
                 {
                     foreach (System.Collections.DictionaryEntry entry in reader)
@@ -538,9 +538,9 @@ namespace Torlerel.Designer.Client
             LogClient("RefreshProject: reading from " + _selectedProjectResxPath);
             // ResXResourceReader resolves relative file references against the current directory,
             // so it is switched to the resx folder for the read and restored in finally.
-            string reflectionDir = System.IO.Path.GetDirectoryName(_selectedProjectResxPath);
+            string resxDir = System.IO.Path.GetDirectoryName(_selectedProjectResxPath);
             string oldDir = System.IO.Directory.GetCurrentDirectory();
-            System.IO.Directory.SetCurrentDirectory(reflectionDir);
+            System.IO.Directory.SetCurrentDirectory(resxDir);
             try
             {
                 // UseResXDataNodes=false yields real values. Only string values that carry the SVG
@@ -706,9 +706,9 @@ namespace Torlerel.Designer.Client
                 LogClient("GetProjectSvgContent: path is null or file not found: " + _selectedProjectResxPath);
                 return null;
             }
-            string reflectionDir = System.IO.Path.GetDirectoryName(_selectedProjectResxPath);
+            string resxDir = System.IO.Path.GetDirectoryName(_selectedProjectResxPath);
             string oldDir = System.IO.Directory.GetCurrentDirectory();
-            System.IO.Directory.SetCurrentDirectory(reflectionDir);
+            System.IO.Directory.SetCurrentDirectory(resxDir);
             try
             {
                 using var reader = new ResXResourceReader(_selectedProjectResxPath) { UseResXDataNodes = false };

@@ -76,9 +76,9 @@ namespace Torlerel.Designer.Server
             {
                 // A missing class name defaults to the relative name "Properties.Resources" before
                 // it is resolved to a full name.
-                string classNameForAuto = ResolveFullResourceClassName(resourceClassName ?? "Properties.Resources",
+                string fullResourceClassName = ResolveFullResourceClassName(resourceClassName ?? "Properties.Resources",
                     (manager.GetService(typeof(IDesignerHost)) as IDesignerHost)?.RootComponentClassName);
-                return SerializeProjectResource(imageType, resourceName, classNameForAuto);
+                return SerializeProjectResource(imageType, resourceName, fullResourceClassName);
             }
 
             if (!string.IsNullOrEmpty(imageSource))

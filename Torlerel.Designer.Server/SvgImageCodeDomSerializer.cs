@@ -70,9 +70,9 @@ namespace Torlerel.Designer.Server
             {
                 // 通过正向枚举类型解析完整 resx 类名
                 // 同时校验 ResourceManager 可用性 反射失败也不影响后续类名识别
-                string? classNameForAuto = ResolveFullResourceClassName(resourceClassName ?? "Properties.Resources",
+                string? fullResourceClassName = ResolveFullResourceClassName(resourceClassName ?? "Properties.Resources",
                     (manager.GetService(typeof(IDesignerHost)) as IDesignerHost)?.RootComponentClassName);
-                return SerializeProjectResource(svgImageType, resourceName, classNameForAuto);
+                return SerializeProjectResource(svgImageType, resourceName, fullResourceClassName);
             }
 
             if (!string.IsNullOrEmpty(svgSource))

@@ -277,14 +277,14 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                 var root = designerHost?.RootComponent;
                 if (root?.Site != null)
                 {
-                    var iResourceService = root.Site.GetService(typeof(IResourceService)) as IResourceService;
-                    if (iResourceService != null)
+                    var resourceService = root.Site.GetService(typeof(IResourceService)) as IResourceService;
+                    if (resourceService != null)
                     {
                         // Reads a private field by name; if the service type has no such field the
                         // result is null and callers treat the path as unknown.
-                        var iBasePathField = iResourceService.GetType()
+                        var basePathField = resourceService.GetType()
                             .GetField("_basePath", BindingFlags.NonPublic | BindingFlags.Instance);
-                        return iBasePathField?.GetValue(iResourceService) as string;
+                        return basePathField?.GetValue(resourceService) as string;
                     }
                 }
             }

@@ -41,12 +41,12 @@ namespace Torlerel.Designer.Server.Image.Endpoints
                 var root = designerHost?.RootComponent;
                 if (root != null && root.Site != null)
                 {
-                    var iResourceService = root.Site.GetService(typeof(IResourceService)) as IResourceService;
-                    if (iResourceService != null)
+                    var resourceService = root.Site.GetService(typeof(IResourceService)) as IResourceService;
+                    if (resourceService != null)
                     {
-                        var basePathField = iResourceService.GetType()
+                        var basePathField = resourceService.GetType()
                             .GetField("_basePath", BindingFlags.NonPublic | BindingFlags.Instance);
-                        return basePathField?.GetValue(iResourceService) as string;
+                        return basePathField?.GetValue(resourceService) as string;
                     }
                 }
             }

@@ -31,14 +31,14 @@ namespace Torlerel.Designer.Server.Image.Endpoints
             var root = designerHost?.RootComponent;
             if (root?.Site != null)
             {
-                var iResourceService = root.Site.GetService(typeof(IResourceService)) as IResourceService;
-                if (iResourceService != null)
+                var resourceService = root.Site.GetService(typeof(IResourceService)) as IResourceService;
+                if (resourceService != null)
                 {
                     try
                     {
-                        var iBasePathField = iResourceService.GetType()
+                        var basePathField = resourceService.GetType()
                             .GetField("_basePath", BindingFlags.NonPublic | BindingFlags.Instance);
-                        projectBasePath = iBasePathField?.GetValue(iResourceService) as string;
+                        projectBasePath = basePathField?.GetValue(resourceService) as string;
                     }
                     catch { }
                 }

@@ -32,14 +32,14 @@ namespace Torlerel.Designer.Server.SvgImage.Endpoints
 
             if (rootComponent != null && rootComponent.Site != null)
             {
-                IResourceService resSvc = rootComponent.Site.GetService(typeof(IResourceService)) as IResourceService;
+                IResourceService resourceService = rootComponent.Site.GetService(typeof(IResourceService)) as IResourceService;
 
-                if (resSvc != null)
+                if (resourceService != null)
                 {
                     try
                     {
-                        var basePathField = resSvc.GetType().GetField("_basePath", BindingFlags.Instance | BindingFlags.NonPublic);
-                        basePath = basePathField?.GetValue(resSvc) as string;
+                        var basePathField = resourceService.GetType().GetField("_basePath", BindingFlags.Instance | BindingFlags.NonPublic);
+                        basePath = basePathField?.GetValue(resourceService) as string;
                     }
                     catch { }
                 }
