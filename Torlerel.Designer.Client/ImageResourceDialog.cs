@@ -502,8 +502,7 @@ namespace Torlerel.Designer.Client
             }
 
             string resxDir = System.IO.Path.GetDirectoryName(_selectedProjectResxPath);
-            string baseName = System.IO.Path.GetFileNameWithoutExtension(_selectedProjectResxPath);
-            string className = baseName;
+            string className = System.IO.Path.GetFileNameWithoutExtension(_selectedProjectResxPath);
             string designerPath = System.IO.Path.Combine(resxDir, className + ".Designer.cs");
             LogClient(string.Format("resxPath={0}, className={1}, designerPath={2}, exists={3}",
                 _selectedProjectResxPath, className, designerPath, System.IO.File.Exists(designerPath)));

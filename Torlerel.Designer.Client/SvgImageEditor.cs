@@ -65,8 +65,6 @@ namespace Torlerel.Designer.Client
                 }
                 else
                 {
-                    var type = e.Value.GetType();
-
                     // Properties.Resources からの呼び出し
                     if (e.Context != null)
                     {

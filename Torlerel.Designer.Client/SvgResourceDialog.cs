@@ -426,8 +426,7 @@ namespace Torlerel.Designer.Client
         /// </summary>
         private bool AddProjectResourceFile(string normalizedName, string displayName, string fp)
         {
-            string originalName = normalizedName;
-            LogClient("AddProjectResourceFile: name=" + originalName + ", displayName=" + displayName + ", fp=" + fp);
+            LogClient("AddProjectResourceFile: name=" + normalizedName + ", displayName=" + displayName + ", fp=" + fp);
             if (_selectedProjectResxPath == null) 
             {
                 LogClient("ERROR: _selectedProjectResxPath is null");
@@ -466,7 +465,7 @@ namespace Torlerel.Designer.Client
                             // Any existing entry with the same name, compared ignoring case, is
                             // dropped so the new value can replace it. Without this the resx would
                             // get a duplicate key.
-                            if (!string.Equals(node.Name, originalName, StringComparison.OrdinalIgnoreCase))
+                            if (!string.Equals(node.Name, normalizedName, StringComparison.OrdinalIgnoreCase))
                             {
                                 writer.AddResource(node);
                                 keptCount++;
@@ -479,8 +478,8 @@ namespace Torlerel.Designer.Client
                     }
                     // The new entry is added after all the kept nodes, so it always ends up last
                     // in the file.
-                    writer.AddResource(originalName, encodedValue);
-                    LogClient($"Adding new resource: {originalName}, total existing kept={keptCount}");
+                    writer.AddResource(normalizedName, encodedValue);
+                    LogClient($"Adding new resource: {normalizedName}, total existing kept={keptCount}");
                     writer.Generate();
                 }
 
@@ -534,7 +533,6 @@ namespace Torlerel.Designer.Client
                 LogClient("RefreshProject: path is null or file does not exist: " + _selectedProjectResxPath);
                 return;
             }
-            string currentName = _currentResourceName;
             LogClient("RefreshProject: reading from " + _selectedProjectResxPath);
             // ResXResourceReader resolves relative file references against the current directory,
             // so it is switched to the resx folder for the read and restored in finally.
@@ -565,11 +563,11 @@ namespace Torlerel.Designer.Client
             finally { System.IO.Directory.SetCurrentDirectory(oldDir); }
             // This reselects the resource that was assigned when the dialog opened. That raises
             // SelectedIndexChanged and so previews the stored SVG.
-            if (!string.IsNullOrEmpty(currentName) && listView.Items.Count > 0)
+            if (!string.IsNullOrEmpty(_currentResourceName) && listView.Items.Count > 0)
             {
                 for (int i = 0; i < listView.Items.Count; i++)
                 {
-                    if (string.Equals(listView.Items[i].Text, currentName, StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(listView.Items[i].Text, _currentResourceName, StringComparison.OrdinalIgnoreCase))
                     {
                         listView.Items[i].Selected = true;
                         listView.Items[i].Focused = true;
@@ -786,8 +784,8 @@ namespace Torlerel.Designer.Client
                 LogClient("RenderSvgToBitmap: SvgDocument created successfully");
                 // The document size is overridden with the target size, so the drawing fills the
                 // bitmap instead of keeping the size declared in the SVG.
-                doc.Width = (Svg.SvgUnit)(float)width;
-                doc.Height = (Svg.SvgUnit)(float)height;
+                doc.Width = width;
+                doc.Height = height;
                 var bmp = doc.Draw(width, height);
                 LogClient($"RenderSvgToBitmap: Draw completed, bitmap size=({bmp.Width},{bmp.Height}), SUCCESS");
                 return bmp;
@@ -893,8 +891,7 @@ namespace Torlerel.Designer.Client
         /// </summary>
         private void DeleteProjectResourceFile(string name)
         {
-            string originalName = name;
-            LogClient("DeleteProjectResourceFile: name=" + originalName);
+            LogClient("DeleteProjectResourceFile: name=" + name);
             if (_selectedProjectResxPath == null || !System.IO.File.Exists(_selectedProjectResxPath))
             {
                 LogClient("DeleteProjectResourceFile: _selectedProjectResxPath is null or file not found");
@@ -914,7 +911,7 @@ namespace Torlerel.Designer.Client
                     {
                         if (entry.Value is ResXDataNode node)
                         {
-                            if (!string.Equals(node.Name, originalName, StringComparison.OrdinalIgnoreCase))
+                            if (!string.Equals(node.Name, name, StringComparison.OrdinalIgnoreCase))
                             {
                                 writer.AddResource(node);
                                 keptCount++;
@@ -1210,7 +1207,7 @@ namespace Torlerel.Designer.Client
             this.rbProject = new System.Windows.Forms.RadioButton();
             this.cmbProjectResx = new System.Windows.Forms.ComboBox();
             this.listView = new System.Windows.Forms.ListView();
-            this.columnHeader1 = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
+            this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
             this.previewPictureBox = new System.Windows.Forms.PictureBox();
             this.btnImport = new System.Windows.Forms.Button();
             this.btnDelete = new System.Windows.Forms.Button();

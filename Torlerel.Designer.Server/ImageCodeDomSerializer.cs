@@ -181,11 +181,10 @@ namespace Torlerel.Designer.Server
                 return null;
             }
             Log("Local resource OK");
-            var invoke = new CodeMethodInvokeExpression(
+            return new CodeMethodInvokeExpression(
                 new CodeTypeReferenceExpression(imageType),
                 "FromResource",
                 resourceExpression);
-            return invoke;
         }
     }
 }

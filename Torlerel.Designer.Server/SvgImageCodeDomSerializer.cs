@@ -153,13 +153,11 @@ namespace Torlerel.Designer.Server
 
             // 生成 SvgImage.FromProjectResource 调用
             // 显式传两个参数：fullName + 资源属性表达式
-            var invoke = new CodeMethodInvokeExpression(
+            return new CodeMethodInvokeExpression(
                 new CodeTypeReferenceExpression(svgImageType),
                 "FromProjectResource",
                 new CodePrimitiveExpression(fullName),
                 resRef);
-
-            return invoke;
         }
 
         private CodeExpression SerializeLocalResource(
@@ -176,11 +174,10 @@ namespace Torlerel.Designer.Server
                 return null;
             }
             Log("Local resource OK");
-            var invoke = new CodeMethodInvokeExpression(
+            return new CodeMethodInvokeExpression(
                 new CodeTypeReferenceExpression(svgImageType),
                 "FromResource",
                 resourceExpression);
-            return invoke;
         }
     }
 }

@@ -33,7 +33,6 @@ namespace Torlerel.Designer.Server
                 ?? new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), manager.GetName(value) ?? "tableLayoutPanel");
 
             CodeExpression controlsRef = new CodePropertyReferenceExpression(panelRef, nameof(Torlerel.Controls.TableLayoutPanel.Controls));
-            int assignedCount = 0;
 
             // Emits Controls.Add(child, col, row) for each child in row-major order; empty cells
             // (a null panel) are skipped.
@@ -46,8 +45,7 @@ namespace Torlerel.Designer.Server
 
                     foreach (Control child in cell.Controls)
                     {
-                        if (TryAddChildStatement(manager, result, controlsRef, child, col, row))
-                            assignedCount++;
+                        TryAddChildStatement(manager, result, controlsRef, child, col, row);
                     }
 
                     // 再遍历基类 Controls 集合，补充不在单元格 Controls 中的子控件。
@@ -56,8 +54,7 @@ namespace Torlerel.Designer.Server
                     {
                         if (!(item is Control child) || cell.Controls.Contains(child))
                             continue;
-                        if (TryAddChildStatement(manager, result, controlsRef, child, col, row))
-                            assignedCount++;
+                        TryAddChildStatement(manager, result, controlsRef, child, col, row);
                     }
                 }
             }
@@ -92,7 +89,7 @@ namespace Torlerel.Designer.Server
             int column,
             int row)
         {
-            // A child with no resolvable reference is not emitted, and it is not counted.
+            // A child with no resolvable reference is not emitted.
             CodeExpression childRef = ResolveChildReference(manager, child);
             if (childRef == null)
                 return false;
