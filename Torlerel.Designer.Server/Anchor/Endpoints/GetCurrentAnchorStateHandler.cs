@@ -48,8 +48,8 @@ namespace Torlerel.Designer.Server.Anchor.Endpoints
 
                 // 3. 仍然找不到则返回默认值: Anchor = Top|Left
                 Log("未找到 Anchor 属性值，使用默认值 Top|Left");
-                // 1 | 4 = 5, so only Top and Left are set.
-                ApplyValue(response, 1 | 4); // Top | Left
+                // Only Top and Left are set.
+                ApplyValue(response, (int)(global::Torlerel.AnchorStyles.Top | global::Torlerel.AnchorStyles.Left));
                 return response;
             }
             catch (Exception ex)
@@ -68,10 +68,10 @@ namespace Torlerel.Designer.Server.Anchor.Endpoints
         private static void ApplyValue(GetCurrentAnchorStateResponse response, int intValue)
         {
             // Top(1) | Bottom(2) | Left(4) | Right(8)
-            response.Top = (intValue & 1) != 0;
-            response.Bottom = (intValue & 2) != 0;
-            response.Left = (intValue & 4) != 0;
-            response.Right = (intValue & 8) != 0;
+            response.Top = (intValue & (int)global::Torlerel.AnchorStyles.Top) != 0;
+            response.Bottom = (intValue & (int)global::Torlerel.AnchorStyles.Bottom) != 0;
+            response.Left = (intValue & (int)global::Torlerel.AnchorStyles.Left) != 0;
+            response.Right = (intValue & (int)global::Torlerel.AnchorStyles.Right) != 0;
         }
 
         /// <summary>

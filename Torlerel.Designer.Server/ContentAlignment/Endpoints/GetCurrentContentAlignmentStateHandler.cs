@@ -49,14 +49,14 @@ namespace Torlerel.Designer.Server.ContentAlignment.Endpoints
 
                 // 3. 仍然找不到则返回默认值:MiddleLeft = 1<<4 = 16
                 Log("未找到 ContentAlignment 属性值，使用默认值 MiddleLeft");
-                // Reached when no value could be read; 16 is 1 << 4.
-                response.Value = 16;
+                // Reached when no value could be read.
+                response.Value = (int)global::Torlerel.ContentAlignment.MiddleLeft;
                 return response;
             }
             catch (Exception ex)
             {
                 Log($"HandleRequest 异常: {ex.GetType().FullName}: {ex.Message}\r\n{ex.StackTrace}");
-                // An exception yields a fresh response with its default Value, not the 16
+                // An exception yields a fresh response with its default Value, not the MiddleLeft
                 // fallback.
                 return new GetCurrentContentAlignmentStateResponse();
             }

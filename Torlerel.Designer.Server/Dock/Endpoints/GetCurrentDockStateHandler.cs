@@ -49,7 +49,7 @@ namespace Torlerel.Designer.Server.Dock.Endpoints
                 }
 
                 Log("未找到 Dock 属性值，使用默认值 None");
-                response.Value = 0;
+                response.Value = (int)global::Torlerel.DockStyle.None;
                 return response;
             }
             catch (Exception ex)
