@@ -1,8 +1,8 @@
 namespace Torlerel.Designer.Protocol.Image
 {
     /// <summary>
-    /// Image channel names, all carrying the "Image_" prefix. Only the three Select names have
-    /// endpoint classes shown here, and each must equal that endpoint's Name property.
+    /// Image channel names, all carrying the "Image_" prefix. Each must equal its endpoint's Name
+    /// property.
     /// </summary>
     public static class ImageEndpointNames
     {

@@ -5,8 +5,8 @@ using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
 namespace Torlerel.Designer.Protocol.Image;
 
 /// <summary>
-/// Served by the endpoint named "SelectLocalResource"; ResourceName picks one local resource and
-/// defaults to empty.
+/// Served by the endpoint named "Image_SelectLocalResource"; ResourceName picks one local resource
+/// and defaults to empty.
 /// </summary>
 public class SelectLocalResourceRequest : Request
 {

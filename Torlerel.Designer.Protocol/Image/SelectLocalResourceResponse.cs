@@ -4,8 +4,7 @@ using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
 namespace Torlerel.Designer.Protocol.Image;
 
 /// <summary>
-/// Sits in the Image namespace despite its folder; Result is an untyped object, possibly null, sent
-/// through WriteObject.
+/// Result is an untyped object, possibly null, sent through WriteObject.
 /// </summary>
 public class SelectLocalResourceResponse : Response
 {

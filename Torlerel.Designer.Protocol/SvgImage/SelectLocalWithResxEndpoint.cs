@@ -1,7 +1,6 @@
 using System.Composition;
 using Microsoft.DotNet.DesignTools.Protocol.DataPipe;
 using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
-using Torlerel.Designer.Protocol.Image;
 
 namespace Torlerel.Designer.Protocol.SvgImage;
 
@@ -10,8 +9,8 @@ namespace Torlerel.Designer.Protocol.SvgImage;
 public class SelectLocalWithResxEndpoint : Endpoint<SelectLocalWithResxRequest, SelectLocalWithResxResponse>
 {
     /// <summary>
-    /// Must stay identical in designer and design host; its request and response types come from
-    /// the Image namespace.
+    /// Must stay identical in designer and design host; its request and response types are the
+    /// SvgImage ones.
     /// </summary>
     public override string Name => "SelectLocalWithResx";
 

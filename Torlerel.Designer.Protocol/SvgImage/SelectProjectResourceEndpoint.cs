@@ -1,7 +1,6 @@
 using System.Composition;
 using Microsoft.DotNet.DesignTools.Protocol.DataPipe;
 using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
-using Torlerel.Designer.Protocol.Image;
 
 namespace Torlerel.Designer.Protocol.SvgImage;
 
